@@ -1,0 +1,7 @@
+/*
+ * Concrete Vuforia frame-marker behaviour with no logic beyond its base.
+ */
+using UnityEngine;
+
+public class MarkerBehaviour : MarkerAbstractBehaviour
+{}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class URLButton : MonoBehaviour 
+{
+	public string url;
+
+	void OpenURL()
+	{
+		Application.OpenURL(url);
+	}
+}

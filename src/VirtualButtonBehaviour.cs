@@ -1,0 +1,8 @@
+/*
+ * Concrete Vuforia virtual-button behaviour with no logic beyond its base.
+ */
+using UnityEngine;
+
+public class VirtualButtonBehaviour : VirtualButtonAbstractBehaviour
+{
+}

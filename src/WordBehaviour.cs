@@ -1,0 +1,7 @@
+/*
+ * Concrete Vuforia word behaviour with no logic beyond its base.
+ */
+using UnityEngine;
+
+public class WordBehaviour : WordAbstractBehaviour
+{}
