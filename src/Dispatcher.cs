@@ -138,7 +138,7 @@ public class Dispatcher : MonoBehaviour
         {
             trainQueue = new Queue<TransportRound<Train>>(0);
             TransportRound<Train> transportRound = new TransportRound<Train>(trainWPBN, 
-                Time.deltaTime + deltaFromNow);
+                Time.realtimeSinceStartup + deltaFromNow);
             if (trainWPBN == 0)
             {
                 trainWPBN = 1;

@@ -118,6 +118,7 @@ public class WorkPanel : MonoBehaviour
 		arController.SetToggleState(!arEnabled);
 		arController.slideAction = OnChangeView;
 		arController.slideAction = OnChangeView;
+		tipsController.slideActionState = ChangeTipsState;
 
 
 	}
