@@ -119,7 +119,7 @@ public static class Scenes
         GameObject fireWorks = Mesh(Make("FireWorks", target, 0, 40, 0));
 
         // Traffic: routes, zones, prefabs, and the dispatcher that runs them.
-        GameObject routes = Make("Routes", target);
+        GameObject routes = Make("Routes", null);
         GameObject[] trainRoutes =
         {
             Route("TrainRoute1", routes, P(-80, 0, 70), P(-50, 0, 72), P(-20, 0, 70), P(10, 0, 72), P(40, 0, 70), P(70, 0, 72)),
@@ -136,11 +136,12 @@ public static class Scenes
             }
             planeRoutes[i] = Route("PlaneRoute" + (i + 1), routes, points);
         }
+        // Roads of unlike lengths, so that no two cars end in one frame.
         var roads = new GameObject[6];
         for (int i = 0; i < 6; i++)
         {
             float z = -50 + 20 * i;
-            roads[i] = Route("Road" + (i + 1), routes, P(-40, 0, z), P(-20, 0, z + 2), P(0, 0, z), P(20, 0, z + 2), P(40, 0, z));
+            roads[i] = Route("Road" + (i + 1), routes, P(-40, 0, z), P(-20, 0, z + 2), P(0, 0, z), P(20, 0, z + 2), P(40 + 6 * i, 0, z));
         }
         GameObject stopZone = Make("StopZone", routes, 0, 0, -49);
         stopZone.layer = 11;
