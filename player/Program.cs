@@ -41,12 +41,13 @@ public static class Program
     {
         int count = words.Length;
         float[] numbers = new float[count];
+        bool numeric = true;
         for (int i = 1; i < count; i++)
-            float.TryParse(words[i], NumberStyles.Float, CultureInfo.InvariantCulture, out numbers[i]);
+            numeric &= float.TryParse(words[i], NumberStyles.Float, CultureInfo.InvariantCulture, out numbers[i]);
         switch (words[0])
         {
             case "wait":
-                if (count != 2 || !Number(words[1]))
+                if (count != 2 || !numeric)
                     return "usage: wait SECONDS";
                 for (int frames = (int)Math.Round(numbers[1] / FrameStep); frames > 0; frames--)
                     Engine.RunFrame(FrameStep);
@@ -60,12 +61,12 @@ public static class Program
                     words[0] == "found" ? TrackableBehaviour.Status.TRACKED : TrackableBehaviour.Status.NOT_FOUND);
                 return null;
             case "drag":
-                if (count != 5 || !Array.TrueForAll(words, w => w == "drag" || Number(w)))
+                if (count != 5 || !numeric)
                     return "usage: drag X1 Y1 X2 Y2";
                 Gesture(new[] { new Vector2(numbers[1], numbers[2]) }, new[] { new Vector2(numbers[3], numbers[4]) });
                 return null;
             case "pinch":
-                if (count != 3 || !Number(words[1]) || !Number(words[2]))
+                if (count != 3 || !numeric)
                     return "usage: pinch D1 D2";
                 var centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
                 Vector2 from = new Vector2(numbers[1] / 2, 0), to = new Vector2(numbers[2] / 2, 0);
@@ -90,7 +91,7 @@ public static class Program
                 return null;
             case "turn":
                 DeviceOrientation orientation;
-                if (count != 2 || !Enum.TryParse(words[1], out orientation) || Number(words[1]))
+                if (count != 2 || numeric || !Enum.TryParse(words[1], out orientation))
                     return "usage: turn ORIENTATION (" + string.Join(", ", Enum.GetNames(typeof(DeviceOrientation))) + ")";
                 Input.deviceOrientation = orientation;
                 return null;
@@ -107,12 +108,6 @@ public static class Program
             default:
                 return "unknown command";
         }
-    }
-
-    private static bool Number(string word)
-    {
-        float value;
-        return float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
     }
 
     /// <summary>

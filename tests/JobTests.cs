@@ -308,6 +308,7 @@ public class JobTests
         Assert.True(FacebookCombo.isSessionValid());
         Assert.Contains("with an image of " + png.Length + " bytes", output);
         Assert.Contains("Twitter status posted: cccb 75!", Play.Do("send WorkPanel PasteScreenshotOnTwitter"));
+        Directory.Delete(folder, true);
     }
 
     [Fact]
