@@ -89,8 +89,7 @@ namespace UnityEngine
             float aspect = Screen.width / (float)Screen.height;
             float across = position.x / Screen.width * 2 - 1;
             float up = position.y / Screen.height * 2 - 1;
-            Quaternion turn = transform.rotation;
-            Vector3 right = turn * new Vector3(1, 0, 0), upward = turn * Vector3.up, ahead = turn * Vector3.forward;
+            Vector3 right = transform.right, upward = transform.TransformDirection(Vector3.up), ahead = transform.forward;
             if (orthographic)
                 return new Ray(transform.position + right * (across * orthographicSize * aspect) + upward * (up * orthographicSize), ahead);
             float half = (float)Math.Tan(fieldOfView * Math.PI / 360);
