@@ -136,12 +136,13 @@ public static class Scenes
             }
             planeRoutes[i] = Route("PlaneRoute" + (i + 1), routes, points);
         }
-        // Roads of unlike lengths, so that no two cars end in one frame.
+        // Roads of unlike lengths, so that no two cars end in one frame. Road 2 begins on road 1's
+        // lane and turns off onto its own after the stop zone, so that its cars queue behind road 1's.
         var roads = new GameObject[6];
         for (int i = 0; i < 6; i++)
         {
-            float z = -50 + 20 * i;
-            roads[i] = Route("Road" + (i + 1), routes, P(-40, 0, z), P(-20, 0, z + 2), P(0, 0, z), P(20, 0, z + 2), P(40 + 6 * i, 0, z));
+            float z = -50 + 20 * i, lane = i == 1 ? -50 : z;
+            roads[i] = Route("Road" + (i + 1), routes, P(-60, 0, lane), P(-30, 0, lane + 2), P(0, 0, lane), P(20, 0, z + 2), P(40 + 6 * i, 0, z));
         }
         GameObject stopZone = Make("StopZone", routes, 0, 0, -49);
         stopZone.layer = 11;

@@ -145,24 +145,27 @@ public class JobTests
     public void CarsWaitAtTheStopZoneAndBehindAnotherAndANewOneComesWhenOneEnds()
     {
         Play.Load(1);
-        Play.Do("found", "wait 11");
+        Play.Do("found", "wait 14");
         Vector3 waiting = Play.At("Car1_1");
         Assert.True(Vector3.Distance(waiting, Play.At("StopZone")) < 12);
         Play.Do("wait 2");
         Assert.True(Play.At("Car1_1") == waiting);
-        Transform road = Play.Find("Road1").transform;
-        Auto behind = Play.Get<TransportFactory>("Dispatcher").CreateAuto(road.gameObject, 0);
-        behind.StartMove(null, Enumerable.Range(1, road.childCount).Select(i => road.Find(i.ToString()).gameObject).ToArray());
-        Vector3 start = behind.transform.position;
-        Play.Do("wait 1.5");
-        Assert.True(behind.transform.position == start);
         Play.Do("wait 10.5");
         Assert.Null(Play.Find("Car1_1"));
-        Play.Do("wait 3");
-        Assert.NotNull(Play.Find("Car1_4"));
+        Play.Do("wait 1");
+        Assert.NotNull(Play.Find("Car1_3"));
+        Play.Do("wait 32");
+        Vector3 first = Play.At("Car1_7"), second = Play.At("Car2_8");
+        Play.Do("wait 1");
+        Assert.True(Play.At("Car1_7") == first && Play.At("Car2_8") == second);
+        Assert.True(Vector3.Distance(first, Play.At("StopZone")) < 12);
+        Assert.InRange(first.x - second.x, 15, 25);
+        Near(first.z, second.z, 1);
+        Play.Do("wait 4");
+        Assert.True(Play.At("Car2_8").x > second.x + 5);
 
         Play.Load(2);
-        Play.Do("found", "wait 5");
+        Play.Do("found", "wait 8");
         Assert.IsType<AutoScene2>(Play.Get<Auto>("Car1_1"));
         waiting = Play.At("Car1_1");
         Play.Do("wait 2");
