@@ -132,12 +132,26 @@ public static class Program
         Input.touches = new Touch[0];
     }
 
-    /// <summary>One line an active object, indented by depth: name, world position, renderer.</summary>
+    /// <summary>
+    /// One line an active object, indented by depth: name, world position, then where it has one a
+    /// rotation, a scale, the renderer and its texture offset, the camera, the checkbox, the texture.
+    /// </summary>
     private static void Show(GameObject go, int depth)
     {
+        Transform t = go.transform;
+        string state = t.eulerAngles == Vector3.zero ? "" : " rotation " + t.eulerAngles;
+        state += t.localScale == Vector3.one ? "" : " scale " + t.localScale;
         Renderer renderer = go.GetComponent<Renderer>();
-        string state = renderer == null ? "" : renderer.enabled ? " renderer on" : " renderer off";
-        Console.WriteLine(new string(' ', 2 * depth) + go.name + " " + go.transform.position + state);
+        state += renderer == null ? "" : renderer.enabled ? " renderer on" : " renderer off";
+        Material material = renderer == null ? null : renderer.sharedMaterial;
+        state += material == null || material.mainTextureOffset.magnitude == 0 ? "" : " offset " + material.mainTextureOffset;
+        Camera camera = go.GetComponent<Camera>();
+        state += camera == null ? "" : camera.enabled ? " camera on" : " camera off";
+        UICheckbox checkbox = go.GetComponent<UICheckbox>();
+        state += checkbox == null ? "" : checkbox.isChecked ? " checked" : " unchecked";
+        UITexture texture = go.GetComponent<UITexture>();
+        state += texture == null || texture.mainTexture == null ? "" : " texture " + texture.mainTexture.name;
+        Console.WriteLine(new string(' ', 2 * depth) + go.name + " " + t.position + state);
         foreach (Transform child in go.transform)
             if (child.gameObject.activeSelf)
                 Show(child.gameObject, depth + 1);

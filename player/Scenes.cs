@@ -66,6 +66,8 @@ public static class Scenes
         var anim = splash.AddComponent<LoaderAnim>();
         anim.tex = splash.AddComponent<UITexture>();
         anim.frames = new[] { new Texture2D(64, 64), new Texture2D(64, 64), new Texture2D(64, 64) };
+        for (int i = 0; i < 3; i++)
+            anim.frames[i].name = "Frame" + (i + 1);
     }
 
     private static void BuildPhase()
