@@ -166,6 +166,10 @@ public class Auto : MonoBehaviour
                 {
                     stopOffset += Time.deltaTime;
                 }
+                else
+                {
+                    stopOffset = 0;
+                }
                 
                 if(stopOffset > 0 && stopOffset < stopTime)
                 {

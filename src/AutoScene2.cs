@@ -73,6 +73,10 @@ public class AutoScene2 : Auto
                 {
                     stopOffset += Time.deltaTime;
                 }
+                else
+                {
+                    stopOffset = 0;
+                }
                 
                 if(stopOffset > 0 && stopOffset < stopTime)
                 {

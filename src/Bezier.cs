@@ -113,7 +113,7 @@ public class Bezier : MonoBehaviour
 	{
 		if (controlPointNum >= controlPoints.Length - 2)
 		{
-			controlPointNum = controlPoints.Length - 2;
+			controlPointNum = controlPoints.Length - 3;
 		}
 		
 		Vector3 A = 0.5f * (controlPoints[controlPointNum].transform.position + controlPoints[controlPointNum + 1].transform.position);

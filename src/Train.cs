@@ -223,7 +223,7 @@ public class Train : MonoBehaviour {
 						Quaternion lookOnLook = Quaternion.LookRotation(newPos - oldPos, Vector3.up);
 						if (t > 0.05f && t < 0.95f)
 						{
-							wagons[i].transform.rotation = Quaternion.Lerp(transform.rotation, lookOnLook, Time.deltaTime * 80);
+							wagons[i].transform.rotation = Quaternion.Lerp(wagons[i].transform.rotation, lookOnLook, Time.deltaTime * 80);
 						}
 
 						wagonInterpolateTime = t;

@@ -172,6 +172,20 @@ public class JobTests
         Assert.True(Play.At("Car1_1") == waiting);
         Play.Do("wait 11");
         Assert.Null(Play.Find("Car1_1"));
+
+        // A car that has waited at one stop zone waits again at the next.
+        foreach (int level in new[] { 1, 2 })
+        {
+            Play.Load(level);
+            var zone = new GameObject("StopZone2") { layer = 11 };
+            zone.transform.position = new Vector3(25, 0, -49);
+            zone.AddComponent<SphereCollider>().radius = 1;
+            Play.Do("found", level == 1 ? "wait 24" : "wait 17");
+            waiting = Play.At("Car1_1");
+            Play.Do("wait 2");
+            Assert.True(Play.At("Car1_1") == waiting);
+            Assert.True(Vector3.Distance(waiting, zone.transform.position) < 12);
+        }
     }
 
     [Fact]

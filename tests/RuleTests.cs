@@ -16,6 +16,7 @@ public class RuleTests
         Assert.True(way.GetPosition(2, 0) == (p[2] + p[3]) * 0.5f);
         Assert.True(way.GetPosition(1, 0.5f) == 0.125f * (p[1] + p[2]) + 0.5f * p[2] + 0.125f * (p[2] + p[3]));
         Assert.True(way.GetPosition(2, 1) == way.GetPosition(3, 0));
+        Assert.True(way.GetPosition(5, 0.5f) == way.GetPosition(3, 0.5f));
         Assert.True(way.GetPositionRounded(4, 1) == (p[5] + p[0]) * 0.5f);
         Assert.True(way.GetPositionRounded(5, 0) == (p[5] + p[0]) * 0.5f);
         Assert.True(way.GetPositionRounded(5, 1) == way.GetPositionRounded(0, 0));
