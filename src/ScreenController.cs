@@ -68,7 +68,7 @@ public class ScreenController : MonoBehaviour
                     // With the example above and 0.5-second frames, the distances go 2, 1.5, 1,
                     // 0.5, 0. The next step gives 0.5, which is more than 0, so the scale snaps to
                     // (3,1,1) and lerping ends.
-                    if (newdist > distances[i])
+                    if (newdist >= distances[i])
                     {
                         isCloserToTarget = false;
                     }
@@ -148,7 +148,7 @@ public class ScreenController : MonoBehaviour
                     Vector3 ns = g[i].transform.position += s;
                     float newdist = Vector3.Distance(ns, finish[i]);
                     bool isCloserToTarget = true;
-                    if (newdist > distances[i])
+                    if (newdist >= distances[i])
                     {
                         isCloserToTarget = false;
                     }
@@ -210,8 +210,9 @@ public class ScreenController : MonoBehaviour
             }
             if (shifterBuff.Count > 0)
             {
-                // All unfinished jobs advance together, so several batches can animate at once.
-                foreach (ShiftCallback sc2 in shifterBuff)
+                // All unfinished jobs advance together, so several batches can animate at once; a
+                // job that a callback queues starts on the next frame.
+                foreach (ShiftCallback sc2 in shifterBuff.ToArray())
                 {
                     if (!sc2.ended)
                         sc2.Update(Time.deltaTime);
@@ -227,7 +228,7 @@ public class ScreenController : MonoBehaviour
             }
             if (scaleBuff.Count > 0)
             {
-                foreach (ScaleCallback sc in scaleBuff)
+                foreach (ScaleCallback sc in scaleBuff.ToArray())
                 {
                     if (!sc.ended)
                         sc.Update(Time.deltaTime);

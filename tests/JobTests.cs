@@ -333,15 +333,16 @@ public class JobTests
     {
         Play.Load(4);
         var screen = Play.Get<ScreenController>("EBlockManager");
-        GameObject[] batch = { new GameObject("a"), new GameObject("b") };
+        // The third object is already at its place and size.
+        GameObject[] batch = { new GameObject("a"), new GameObject("b"), new GameObject("c") };
         int shifted = 0, scaled = 0;
-        Vector3[] places = { new Vector3(10, 0, 0), new Vector3(0, 3, -4) };
-        Vector3[] sizes = { new Vector3(3, 1, 1), new Vector3(2, 2, 2) };
+        Vector3[] places = { new Vector3(10, 0, 0), new Vector3(0, 3, -4), Vector3.zero };
+        Vector3[] sizes = { new Vector3(3, 1, 1), new Vector3(2, 2, 2), Vector3.one };
         screen.ShiftWithCallback(() => shifted++, places, 1, batch);
         screen.ScaleWithCallback(() => scaled++, sizes, 0.5f, batch);
         Play.Do("wait 1.5");
         Assert.Equal(new[] { 1, 1 }, new[] { shifted, scaled });
-        for (int i = 0; i < 2; i++)
+        for (int i = 0; i < 3; i++)
         {
             Assert.Equal(places[i], batch[i].transform.position);
             Assert.Equal(sizes[i], batch[i].transform.localScale);

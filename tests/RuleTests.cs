@@ -48,6 +48,22 @@ public class RuleTests
         Assert.True(quickObject.transform.position == new Vector3(0, 5, 0));
         Play.Do("wait 1.5");
         Assert.Equal(new[] { 1, 1, 1 }, new[] { slow, quick, empty });
+
+        // A callback that queues the next move stops neither that move nor the frame's other jobs.
+        GameObject chainingObject = new GameObject("chaining"), besideObject = new GameObject("beside");
+        int chaining = 0, beside = 0, chained = 0;
+        screen.ShiftWithCallback(() =>
+        {
+            chaining++;
+            screen.ShiftWithCallback(() => chained++, new[] { Vector3.zero }, 0.5f, new[] { chainingObject });
+        }, new[] { new Vector3(10, 0, 0) }, 0.5f, new[] { chainingObject });
+        screen.ShiftWithCallback(() => beside++, new[] { new Vector3(10, 0, 0) }, 0.5f, new[] { besideObject });
+        while (chaining == 0)
+            Play.Do("wait 0.03");
+        Assert.Equal(1, beside);
+        Play.Do("wait 1");
+        Assert.Equal(1, chained);
+        Assert.True(chainingObject.transform.position == Vector3.zero);
     }
 
     [Fact]
