@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using Plant.UI.Article;
 using PointCloud;
 using Prime31;
@@ -111,7 +112,7 @@ public class WorkPanel : MonoBehaviour
 
 		FacebookCombo.init();
 		TwitterCombo.init("YOUR_TWITTER_CONSUMER_KEY", "YOUR_TWITTER_CONSUMER_SECRET");
-		
+		SubscribeSocial();
 		
 		
 		ActivateARModeStatus(arEnabled);
@@ -140,6 +141,11 @@ public class WorkPanel : MonoBehaviour
 		Prime31.TwitterManager.loginSucceededEvent -= OnTwitterLoginSucced;
 		Prime31.TwitterManager.loginFailedEvent -= OnTwitterLoginFailed;
 	}
+
+	void OnDestroy()
+	{
+		UnsubscribeSocial();
+	}
 	#region Events
 
 	void OnFacebookLoginSucced()
@@ -148,7 +154,7 @@ public class WorkPanel : MonoBehaviour
 		if(onLogFcbPstImg)
 		{
 			onLogFcbPstImg = false;
-			PostImgFacebook();
+			StartCoroutine(PostImgFacebook());
 		}
 	}
 	
@@ -190,6 +196,7 @@ public class WorkPanel : MonoBehaviour
 	{
 			Time.timeScale = 0;
 			Debug.Log("capture screenshot time 1" + Time.realtimeSinceStartup);
+			System.IO.File.Delete(pathToImage);
 			Application.CaptureScreenshot(screenshotFilename);
 			Debug.Log("capture screenshot time 2" + Time.realtimeSinceStartup);
 			Time.timeScale = 1;
@@ -209,8 +216,13 @@ public class WorkPanel : MonoBehaviour
 		}
 	}
 	
-	void PostImgFacebook()
+	// The screenshot is written at the end of the frame that captures it.
+	IEnumerator PostImgFacebook()
 	{	
+		while (!System.IO.File.Exists(pathToImage))
+		{
+			yield return null;
+		}
 		byte[] imgBytes = System.IO.File.ReadAllBytes(pathToImage);
 		
 		Facebook.instance.postImage(imgBytes, screenshotFilename, completionHandler);
@@ -630,11 +642,11 @@ public class WorkPanel : MonoBehaviour
 			
 			FacebookCombo.login();
 			
-			PostImgFacebook();
+			StartCoroutine(PostImgFacebook());
 		}
 		else
 		{
-			PostImgFacebook();
+			StartCoroutine(PostImgFacebook());
 		}
 	}
 	

@@ -319,12 +319,25 @@ public class JobTests
         Application.persistentDataPath = folder;
         Play.Load(1);
         Assert.False(FacebookCombo.isSessionValid());
-        string output = Play.Do("send WorkPanel PasteScreenshotOnFacebook");
+        int posts = Facebook.instance.posts.Count;
+        string output = Play.Do("send WorkPanel PasteScreenshotOnFacebook", "wait 1.5");
         byte[] png = File.ReadAllBytes(Path.Combine(folder, WorkPanel.screenshotFilename));
         Assert.Equal(new byte[] { 137, 80, 78, 71 }, png.Take(4));
         Assert.True(FacebookCombo.isSessionValid());
+        Assert.Equal(posts + 1, Facebook.instance.posts.Count);
         Assert.Contains("with an image of " + png.Length + " bytes", output);
-        Assert.Contains("Twitter status posted: cccb 75!", Play.Do("send WorkPanel PasteScreenshotOnTwitter"));
+        // Signed in, an app with no screenshot yet posts its first once it is written.
+        Application.persistentDataPath = Directory.CreateDirectory(Path.Combine(folder, "empty")).FullName;
+        Play.Load(1);
+        Play.Do("send WorkPanel PasteScreenshotOnFacebook", "wait 0.1");
+        Assert.Equal(posts + 2, Facebook.instance.posts.Count);
+        // A new screenshot is posted, not the one before it.
+        Screen.width = 640;
+        output = Play.Do("send WorkPanel PasteScreenshotOnFacebook", "wait 0.1");
+        Screen.width = 1280;
+        long length = new FileInfo(Path.Combine(Application.persistentDataPath, WorkPanel.screenshotFilename)).Length;
+        Assert.Contains("with an image of " + length + " bytes", output);
+        Assert.Contains("Twitter status posted: cccb 75!", Play.Do("send WorkPanel PasteScreenshotOnTwitter", "wait 1.5"));
         Directory.Delete(folder, true);
     }
 

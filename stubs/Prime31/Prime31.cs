@@ -1,9 +1,11 @@
 /*
  * Stand-in for Prime31's Facebook and Twitter plug-ins, sign-in and posting services that are not
- * rebuilt: signing in succeeds at once, and posts are kept and printed instead of sent.
+ * rebuilt: signing in succeeds a second later, at the end of a frame, as when the user answers the
+ * sign-in dialog, and posts are kept and printed instead of sent.
  */
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Prime31
 {
@@ -60,8 +62,11 @@ namespace Prime31
 
         public static void login()
         {
-            session = true;
-            FacebookManager.OpenSession();
+            Engine.AtEndOfFrame(1, () =>
+            {
+                session = true;
+                FacebookManager.OpenSession();
+            });
         }
     }
 
@@ -115,8 +120,11 @@ namespace Prime31
 
         public static void showLoginDialog()
         {
-            loggedIn = true;
-            TwitterManager.LoggedIn("player");
+            Engine.AtEndOfFrame(1, () =>
+            {
+                loggedIn = true;
+                TwitterManager.LoggedIn("player");
+            });
         }
 
         public static void postStatusUpdate(string status)

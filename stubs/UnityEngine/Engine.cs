@@ -1,8 +1,9 @@
 /*
  * Stand-in for the Unity engine (UnityEngine): the host surface that the player and the tests drive
  * (register a scene builder, load a level, run one frame), and the life cycle it runs: Awake,
- * OnEnable, Start, Update, coroutines and Invoke, LateUpdate, Destroy and LoadLevel, in Unity's
- * order. There is no renderer, physics engine, editor or animation.
+ * OnEnable, Start, Update, coroutines and Invoke, LateUpdate, the end of the frame, Destroy with
+ * OnDestroy and LoadLevel, in Unity's order. There is no renderer, physics engine, editor or
+ * animation.
  */
 using System;
 using System.Collections;
@@ -18,6 +19,7 @@ namespace UnityEngine
         internal static readonly List<Component> components = new List<Component>();
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
         private static readonly List<Object> doomed = new List<Object>();
+        private static readonly List<KeyValuePair<double, Action>> endOfFrame = new List<KeyValuePair<double, Action>>();
         private static readonly Dictionary<int, Action> builders = new Dictionary<int, Action>();
         private static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         private static int deferWake;
@@ -35,6 +37,8 @@ namespace UnityEngine
         /// </summary>
         public static void LoadLevel(int level)
         {
+            foreach (MonoBehaviour m in Scripts())
+                Destroyed(m);
             foreach (GameObject go in objects)
                 go.destroyed = true;
             foreach (Component c in components)
@@ -59,7 +63,8 @@ namespace UnityEngine
 
         /// <summary>
         /// One frame of step seconds: Start of the scripts not yet started, Update, coroutine and
-        /// Invoke steps, LateUpdate, then the destroyed objects go, then a pending LoadLevel.
+        /// Invoke steps, LateUpdate, the actions due at the end of the frame, then the destroyed
+        /// objects go, then a pending LoadLevel.
         /// </summary>
         public static void RunFrame(float step)
         {
@@ -82,6 +87,11 @@ namespace UnityEngine
                     Step(c);
             }
             Message("LateUpdate");
+            foreach (KeyValuePair<double, Action> due in endOfFrame.Where(a => a.Key <= Time.realtime).ToArray())
+            {
+                endOfFrame.Remove(due);
+                due.Value();
+            }
             foreach (Object o in doomed.ToArray())
                 Remove(o);
             doomed.Clear();
@@ -110,6 +120,15 @@ namespace UnityEngine
             foreach (MonoBehaviour m in Scripts())
                 if (m.started && Live(m))
                     Send(m, name, null);
+        }
+
+        /// <summary>
+        /// The action runs at the end of the first frame that ends seconds or more of real time from
+        /// now, as a screenshot is written or a plug-in answers.
+        /// </summary>
+        internal static void AtEndOfFrame(float seconds, Action action)
+        {
+            endOfFrame.Add(new KeyValuePair<double, Action>(Time.realtime + seconds, action));
         }
 
         internal static void Attach(GameObject go, Component c)
@@ -242,7 +261,7 @@ namespace UnityEngine
                 var c = (Component)obj;
                 c.gameObject.components.Remove(c);
                 components.Remove(c);
-                c.destroyed = true;
+                Destroyed(c);
                 return;
             }
             foreach (Transform child in go.transform)
@@ -250,12 +269,21 @@ namespace UnityEngine
             foreach (Component c in go.components)
             {
                 components.Remove(c);
-                c.destroyed = true;
+                Destroyed(c);
             }
             if (go.transform.parent != null)
                 go.transform.parent = null;
             objects.Remove(go);
             go.destroyed = true;
+        }
+
+        /// <summary>A script that woke hears OnDestroy as it goes.</summary>
+        private static void Destroyed(Component c)
+        {
+            var m = c as MonoBehaviour;
+            if (m != null && m.awoken && !m.destroyed)
+                Send(m, "OnDestroy", null);
+            c.destroyed = true;
         }
 
         /// <summary>

@@ -57,8 +57,13 @@ namespace UnityEngine
             set { dataPath = value; }
         }
 
-        /// <summary>There is no renderer: writes a blank PNG of the screen's size.</summary>
+        /// <summary>There is no renderer: at the end of the frame, writes a blank PNG of the screen's size.</summary>
         public static void CaptureScreenshot(string filename)
+        {
+            Engine.AtEndOfFrame(0, () => WriteScreenshot(filename));
+        }
+
+        private static void WriteScreenshot(string filename)
         {
             var rows = new byte[(Screen.width * 3 + 1) * Screen.height];
             var packed = new MemoryStream();
