@@ -37,12 +37,10 @@ namespace UnityEngine
         /// </summary>
         public static void LoadLevel(int level)
         {
-            foreach (MonoBehaviour m in Scripts())
-                Destroyed(m);
+            foreach (Component c in components.ToArray())
+                Destroyed(c);
             foreach (GameObject go in objects)
                 go.destroyed = true;
-            foreach (Component c in components)
-                c.destroyed = true;
             objects.Clear();
             components.Clear();
             coroutines.Clear();
