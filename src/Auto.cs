@@ -64,11 +64,8 @@ public class Auto : MonoBehaviour
     
     public static bool AutoIn(Vector3 point)
     {
-        bool res = true;
         var distance = 11;
-        bool isGo = Physics.CheckSphere(point, distance, 1 << 9) == res;
-        return isGo;
-        
+        return Physics.CheckSphere(point, distance, 1 << 9);
     }
     
     protected bool PomexaSprava(GameObject originAuto)
@@ -134,11 +131,8 @@ public class Auto : MonoBehaviour
     
     public static bool IsStopWay(Vector3 point)
     {
-        bool res = true;
         var distance = 10;
-        bool isGo = Physics.CheckSphere(point, distance, 1 << 11) == res;
-        
-        return isGo;
+        return Physics.CheckSphere(point, distance, 1 << 11);
     }
 
     void Update ()

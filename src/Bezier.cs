@@ -27,11 +27,7 @@ public class Bezier : MonoBehaviour
 	
 	public Vector3 GetStartPosition()
 	{
-		Vector3 A = 0.5f * (controlPoints[0].transform.position + controlPoints[1].transform.position);
-		Vector3 B = controlPoints[1].transform.position;
-		Vector3 C = 0.5f * (controlPoints[1].transform.position + controlPoints[2].transform.position);
-
-		return 1f * A;
+		return 0.5f * (controlPoints[0].transform.position + controlPoints[1].transform.position);
 	}
 	
 	public Vector3[] GetPositionsPredicted(Transform tr, int pointNumber, float interpolateTime, float predictDistance, int segmentCounter)

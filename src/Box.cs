@@ -50,12 +50,10 @@ public class Box : MonoBehaviour
 
     public bool IsFinishConveyerPointWay(Vector3 point)
     {
-        bool res = true;
         var distance = 1;
         
         int mask = 1 << (12 + number);
-        bool isGo = Physics.CheckSphere(point, distance, mask) == res;
-        return isGo;
+        return Physics.CheckSphere(point, distance, mask);
     }
 
     private IEnumerator AfterParkTimeFinishedCallback(float time)

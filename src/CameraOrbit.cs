@@ -47,7 +47,7 @@ public class CameraOrbit : MonoBehaviour {
 		x = angles.y;
 		y = angles.x;
 		rotation = Quaternion.Euler (y, x, 0);
-		Vector3 position = rotation * new Vector3 (0.0f, 0.0f, -distance) + target.position + Vector3.forward * 0.0f;
+		Vector3 position = rotation * new Vector3 (0.0f, 0.0f, -distance) + target.position;
 		transform.rotation = rotation;
 		transform.position = position;
 	}
@@ -107,7 +107,7 @@ public class CameraOrbit : MonoBehaviour {
 	}
 	
 	private void SetCameraTransform() {
-		Vector3 position = rotation * new Vector3 (0.0f, 0.0f, -distance) + target.position + Vector3.forward * 0.0f;
+		Vector3 position = rotation * new Vector3 (0.0f, 0.0f, -distance) + target.position;
 		transform.rotation = rotation;
 		transform.position = position;
 

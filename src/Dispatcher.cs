@@ -216,8 +216,6 @@ public class Dispatcher : MonoBehaviour
             }
             else
             {
-                TransportRound<Box>[] reversedBox = boxQueue.Reverse().ToArray();
-                
                 if (lastSpawnedBox!=null)
                 {
                     Vector3 lastPos = lastSpawnedBox.transform.position;
@@ -251,7 +249,7 @@ public class Dispatcher : MonoBehaviour
                 transportRound.SetBahaviour(boing);
                 transportRound.go = boing.gameObject;
                 GameObject[] waypoints = ExtractLevelDownGameObjects(wayPRoot);
-                transportRound.GetBahaviour().StartMove(waypoints, i == 1 ? true : false);
+                transportRound.GetBahaviour().StartMove(waypoints, i == 1);
                 boingQueue.Enqueue(transportRound);
             }
         }
@@ -311,10 +309,9 @@ public class Dispatcher : MonoBehaviour
 
     private void CheckBoxStatus()
     {
-        bool finished = true;
         if (boxQueue != null)
         {
-            bool removeNeed = boxQueue.Peek().finished == finished;
+            bool removeNeed = boxQueue.Peek().finished;
             if (removeNeed)
             {
                 boxQueue.Dequeue();
@@ -325,7 +322,6 @@ public class Dispatcher : MonoBehaviour
 
     private void CheckTrainStatus()
     {
-        bool finished = true;
         if (trainQueue != null)
         {
             foreach (TransportRound<Train> transportRound in trainQueue)
@@ -352,7 +348,7 @@ public class Dispatcher : MonoBehaviour
                     break;
                 }
             }
-            bool removeNeed = trainQueue.Peek().finished == finished;
+            bool removeNeed = trainQueue.Peek().finished;
 
             if (removeNeed)
             {

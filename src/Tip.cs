@@ -10,7 +10,6 @@ public class Tip : MonoBehaviour {
     void Update () 
     {
         
-        Vector3 inverseRotation = new Vector3(target.eulerAngles.x + 180, target.eulerAngles.y + 180, -target.eulerAngles.z);
         Quaternion quatInv = target.rotation * Quaternion.Euler(0, 180, 0);
 
         transform.rotation = Quaternion.Slerp(transform.rotation, quatInv, Time.deltaTime * damping);

@@ -156,9 +156,7 @@ public class Train : MonoBehaviour {
 
 	float GetDistanceLokoWay(int startN, int lastN)
 	{
-		float distance = 0;
-		distance = Vector3.Distance(GetPositionFromLokoWay(startN), GetPositionFromLokoWay(lastN));
-		return distance;
+		return Vector3.Distance(GetPositionFromLokoWay(startN), GetPositionFromLokoWay(lastN));
 	}
 
 	int GetDistancePointNumber (int lokoWayPointNum , float distance )

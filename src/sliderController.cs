@@ -100,7 +100,7 @@ public class sliderController : MonoBehaviour
                 }
                 else
                 {
-                    bool mouseButtonBool = Input.GetMouseButton(0) == true;
+                    bool mouseButtonBool = Input.GetMouseButton(0);
                     float xMouse = Input.GetAxis("Mouse X");
                     bool nullMouseBool = xMouse != 0f;
                     if (nullMouseBool)
@@ -172,10 +172,9 @@ public class sliderController : MonoBehaviour
         {
             if (animFrame < animFrames)
             {
-                float xStepShift = xAnimStep;
                 int sign = animateDelta < 0 ? -1 : 1;
                 float sourceX = state ? GetRightPos().x : GetLeftPos().x;
-                this.toggleKnob.transform.localPosition = new Vector3(sourceX + xStepShift * animFrame * sign, startPosition.y, startPosition.z);
+                this.toggleKnob.transform.localPosition = new Vector3(sourceX + xAnimStep * animFrame * sign, startPosition.y, startPosition.z);
                 animFrame++;
 
             }
