@@ -283,8 +283,8 @@ public class WorkPanel : MonoBehaviour
 			
 			SetTipsCamera(orbitCamera);
 			
-			arCamera.GetComponent<Camera>().enabled = true;
-			orbitCamera.GetComponent<Camera>().enabled = true;
+			arCamera.enabled = true;
+			orbitCamera.enabled = true;
 			arCamera.cullingMask =  ~(1 << 0 | 1 << 9 | 1 << 10 | 1 << 12);
 			
 			foreach(DefaultTrackableEventHandler dteh in trackableEventHandlers)
@@ -306,8 +306,8 @@ public class WorkPanel : MonoBehaviour
 
 			SetTipsCamera(arCamera);
 
-            arCamera.GetComponent<Camera>().enabled = true;
-            orbitCamera.GetComponent<Camera>().enabled = false;
+            arCamera.enabled = true;
+            orbitCamera.enabled = false;
 			arCamera.GetComponent<QCARBehaviour>().enabled = true;
             arCamera.cullingMask = (1 << 13) - 1;
 	
@@ -327,8 +327,8 @@ public class WorkPanel : MonoBehaviour
 	{
 			findTargetPanel.hide ();
 
-			arCamera.GetComponent<Camera>().enabled = false;
-			orbitCamera.GetComponent<Camera>().enabled = true;
+			arCamera.enabled = false;
+			orbitCamera.enabled = true;
 			arCamera.GetComponent<QCARBehaviour>().enabled = false;
 			
 			
@@ -343,8 +343,8 @@ public class WorkPanel : MonoBehaviour
 			eBlockManager.UnSetActivePositionScaleCurrentSceneObjects();
 			findTargetPanel.show();
 
-			arCamera.GetComponent<Camera>().enabled = true;
-			orbitCamera.GetComponent<Camera>().enabled = false;
+			arCamera.enabled = true;
+			orbitCamera.enabled = false;
 			arCamera.GetComponent<QCARBehaviour>().enabled = true;
 			
 			foreach(DefaultTrackableEventHandler dteh in trackableEventHandlers)
