@@ -15,11 +15,11 @@ public class Dispatcher : MonoBehaviour
         }
         public float raceStartTime;
         private T behaviour;
-        public T GetBahaviour()
+        public T GetBehaviour()
         {
             return behaviour;
         }
-        public void SetBahaviour(T b)
+        public void SetBehaviour(T b)
         {
             behaviour = b;
         }
@@ -34,7 +34,7 @@ public class Dispatcher : MonoBehaviour
     private int autoNumber;
     public bool updates = false;
     public TransportFactory factory;
-    private int trainWPBN;
+    private int trainWaypointRootNumber;
     
     public GameObject[] trainWaypointRoots;
     public GameObject[] boingWaypointRoots;
@@ -137,21 +137,21 @@ public class Dispatcher : MonoBehaviour
         if (Application.loadedLevel == 1)
         {
             trainQueue = new Queue<TransportRound<Train>>(0);
-            TransportRound<Train> transportRound = new TransportRound<Train>(trainWPBN, 
+            TransportRound<Train> transportRound = new TransportRound<Train>(trainWaypointRootNumber, 
                 Time.realtimeSinceStartup + deltaFromNow);
-            if (trainWPBN == 0)
+            if (trainWaypointRootNumber == 0)
             {
-                trainWPBN = 1;
+                trainWaypointRootNumber = 1;
             }
             else
             {
-                trainWPBN = 0;
+                trainWaypointRootNumber = 0;
             }
             trainQueue.Enqueue(transportRound);
         }
     }
 
-    public void FillAutoRound(float deltaFronNow)
+    public void FillAutoRound(float deltaFromNow)
     {
         if (Application.loadedLevel != 4 && Application.loadedLevel != 3)
         {
@@ -164,7 +164,7 @@ public class Dispatcher : MonoBehaviour
             float raceStartPosition = Time.realtimeSinceStartup;
             if (Application.loadedLevel != 2)
             {
-                raceStartPosition += deltaFronNow;
+                raceStartPosition += deltaFromNow;
             }
             for (int i = 0; i < countNeed; i++)
             {
@@ -187,11 +187,11 @@ public class Dispatcher : MonoBehaviour
         GameObject wayPRoot = boxWaypointRoot;
         Box box = factory.CreateBox(wayPRoot);
         cachedTR.go = box.gameObject;
-        cachedTR.SetBahaviour(box);
-        GameObject boxObject = cachedTR.GetBahaviour().gameObject;
+        cachedTR.SetBehaviour(box);
+        GameObject boxObject = cachedTR.GetBehaviour().gameObject;
         GameObject[] boxWaypoints = ExtractLevelDownGameObjects(wayPRoot);
 
-        cachedTR.GetBahaviour().StartMove(() =>
+        cachedTR.GetBehaviour().StartMove(() =>
         {
             cachedTR.finished = true;
             DestroyGO(boxObject);
@@ -246,10 +246,10 @@ public class Dispatcher : MonoBehaviour
                 TransportRound<Boing> transportRound = new TransportRound<Boing>(i, raceStartPosition);
                 GameObject wayPRoot = boingWaypointRoots[i];
                 Boing boing = factory.CreateBoing(wayPRoot);
-                transportRound.SetBahaviour(boing);
+                transportRound.SetBehaviour(boing);
                 transportRound.go = boing.gameObject;
                 GameObject[] waypoints = ExtractLevelDownGameObjects(wayPRoot);
-                transportRound.GetBahaviour().StartMove(waypoints, i == 1);
+                transportRound.GetBehaviour().StartMove(waypoints, i == 1);
                 boingQueue.Enqueue(transportRound);
             }
         }
@@ -327,7 +327,7 @@ public class Dispatcher : MonoBehaviour
             foreach (TransportRound<Train> transportRound in trainQueue)
             {
                 if (Time.realtimeSinceStartup >= transportRound.raceStartTime
-                    && transportRound.GetBahaviour() == null && trainIsRunOrPrepare == false)
+                    && transportRound.GetBehaviour() == null && trainIsRunOrPrepare == false)
                 {
                     trainIsRunOrPrepare = true;
                     TransportRound<Train> cachedTR = transportRound;
@@ -336,11 +336,11 @@ public class Dispatcher : MonoBehaviour
                     GameObject wayPRoot = trainWaypointRoots[cachedTR.waypointRootNumber];
                     Train train = factory.CreateTrain(wayPRoot);
                     transportRound.go = train.gameObject;
-                    cachedTR.SetBahaviour(train);
-                    GameObject trainObject = cachedTR.GetBahaviour().gameObject;
+                    cachedTR.SetBehaviour(train);
+                    GameObject trainObject = cachedTR.GetBehaviour().gameObject;
                     GameObject[] trainWaypoints = ExtractLevelDownGameObjects(wayPRoot);
 
-                    cachedTR.GetBahaviour().StartMove(() =>
+                    cachedTR.GetBehaviour().StartMove(() =>
                     {
                         cachedTR.finished = true;
                         DestroyGO(trainObject);
@@ -418,10 +418,10 @@ public class Dispatcher : MonoBehaviour
                         autoInitCounter = autoInitInterval;
                         Debug.Log("Create auto autoNumber " + autoNumber + "   time "+Time.realtimeSinceStartup);
                         TransportRound<Auto> tr = transportRound;
-                        tr.SetBahaviour(auto);
+                        tr.SetBehaviour(auto);
                         tr.go = auto.gameObject;
                         tr.started = true;
-                        tr.GetBahaviour().StartMove(() =>
+                        tr.GetBehaviour().StartMove(() =>
                         {
                             tr.finished = true;
                             DestroyGO(tr.go);

@@ -164,7 +164,7 @@ public class EBlockManager : MonoBehaviour
 			ThirdPhaseCB();
 		}else if(phaseNumber == 3)
 		{
-			FourthPhasePhaseCB();
+			FourthPhaseCB();
 		}
 	}
 
@@ -214,7 +214,7 @@ public class EBlockManager : MonoBehaviour
         }
 	}
 
-	private void FourthPhasePhaseCB()
+	private void FourthPhaseCB()
 	{
         if (Application.loadedLevel != 4)
 		{
@@ -260,7 +260,7 @@ public class EBlockManager : MonoBehaviour
 
     public void ButtonFourth()
     {
-        FourthPhasePhaseCB();
+        FourthPhaseCB();
     }
        
 
